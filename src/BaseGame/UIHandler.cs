@@ -243,7 +243,7 @@ namespace BaseGame
         {
             // The reward type is set before the rewarded ad opens, so the reward granted matches
             // this action.
-            AdManager.rewardType = (int)Rewards.SkipLvl;
+            AdManager.rewardType = (int)RewardType.revive;
             AdManager.Instance.ShowRewarded();
             FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventPostScore, new Parameter[] {new Parameter(FirebaseAnalytics.ParameterLevel, LevelSelectionHandler.currentLevel)});
             

@@ -164,6 +164,7 @@ namespace BaseGame
                 UiHandler.Instance.NextLevel();
                 FishesHandler.selectedFish = selectUpgrade;
                 upgrades[selectUpgrade].Find("priceBtn").GetComponentInChildren<Text>().text = "Selected";
+                return;
             }
 
             // Index 0 leaves before the price check. Its price is 0 and it is unlocked in Awake.
@@ -296,6 +297,9 @@ namespace BaseGame
         }
         public void WatchToAddCoins(Button btn)
         {
+            resultBtn = btn;
+            AdManager.rewardType = (int)RewardType.dablepaisa;
+            AdManager.Instance.ShowRewarded();
         }
         public  void watchResult()
         {
