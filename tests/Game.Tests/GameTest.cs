@@ -42,11 +42,11 @@ public abstract class GameTest : IDisposable
         Assert.Empty(thrown);
     }
 
-    /// Loads a scene and runs its first frame, so every Start has run.
+    /// Loads a scene and runs its first frames, so every Start has run and the start page shows.
     protected static void Load(string scene)
     {
         Scenes.Load(scene);
-        Engine.Frame();
+        Engine.Run(0.1f);
     }
 
     /// Loads the Game scene at the given saved progress.
