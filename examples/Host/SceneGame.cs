@@ -67,6 +67,7 @@ public static partial class Scenes
         var hud = Ui("HUD", c).transform;
         var tap = Btn("Tap", hud, player.PlayerJumpCalculations);
         Btn("PauseGame", hud, ui.PauseGame);
+        Btn("ShowFail", hud, () => ui.ShowFail());
         var resume = Off(Btn("ResumeBtn", hud, ui.ContinueGame).gameObject);
         ui.levelTxt = Txt("LevelTxt", hud);
         ui.coinsTxt = Txt("CoinsTxt", hud, "0");
@@ -140,7 +141,6 @@ public static partial class Scenes
         var pause = Off(Ui("PausePage", c)).transform;
         var res = Btn("ResumeGame", pause, ui.ResumeGame);
         var exit = Btn("ExitGame", pause, ui.ExitGame);
-        Btn("ShowFail", pause, () => ui.ShowFail());
         Btn("ShowPage5", pause, () => ui.ShowPage(5));
         Btn("OpenStore4", pause, () => ui.OpenStore(4));
         SoundButtons(pause, ui);

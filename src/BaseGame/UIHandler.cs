@@ -172,7 +172,7 @@ namespace BaseGame
                     GameManager.bonusLevelIndex = 0;
                     
                     StartPageIndex = 0;
-                    OnlyRetry();
+                    base.OnlyRetry();
                 }
                 else if (GameManager.completesForUpgrade < 6)
                 {

@@ -206,4 +206,17 @@ public class RuleTests : GameTest
         Assert.True(Shown("ComingSoon"));
         Assert.True(game);
     }
+
+    [Fact]
+    public void NextLevel_after_level_10_plays_the_bonus_level_without_rivals()
+    {
+        Win(10);
+        Wait(3);
+        Click("NextLevel");
+        Wait(0.1f);
+        Assert.Equal(11, Progress);
+        Assert.Equal("Level 11", TextOf("LevelTxt"));
+        Assert.True(Shown("BossIntro"));
+        Assert.False(Shown("AI1") || Shown("AI2"));
+    }
 }
