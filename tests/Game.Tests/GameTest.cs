@@ -2,6 +2,7 @@
 // own scenes; it fails when a script throws, as Unity would log it.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using BaseGame;
@@ -85,5 +86,25 @@ public abstract class GameTest : IDisposable
             Engine.Frame();
         }
         return condition();
+    }
+
+    /// Wins the race under way with a tap at the step; ends on the level-complete page or the chest room.
+    protected static void WinRace()
+    {
+        Player player = GameManager.Instance._player;
+        Wait(1);
+        Assert.True(RunUntil(() => player._animator.GetBool("idle") && player.isGrounded, 10), "the player never reached the step");
+        Click("Tap");
+        Assert.True(RunUntil(() => Shown("LevelComplete") || Shown("ChestRoom"), 30), "no level-complete page");
+    }
+
+    /// The stand-ins' lines ([ads], [url], ...) printed while the action runs.
+    protected static string Out(Action action)
+    {
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try { action(); } finally { Console.SetOut(console); }
+        return output.ToString();
     }
 }

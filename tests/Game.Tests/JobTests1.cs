@@ -1,6 +1,5 @@
 // Job tests for jobs 1 to 8 of ../shared/JOBS.md: each drives the host's scenes from the job's start to its result.
 using System;
-using System.IO;
 using System.Linq;
 using BaseGame;
 using Firebase.Analytics;
@@ -31,36 +30,28 @@ public class JobTests1 : GameTest
     [Fact]
     public void Launch_reads_the_promo_schedules_notifications_and_goes_on_to_the_menu()
     {
-        var log = new StringWriter();
-        var stdout = Console.Out;
-        Console.SetOut(log);
         FirebaseAnalytics.SetAnalyticsCollectionEnabled(false);
-        try
+        PlayerPrefs.SetInt("isFirstSess", 1);
+        Load("Splash");
+        Assert.False(RunUntil(() => Shown("closemenuad"), 4.8f));
+        Assert.True(RunUntil(() => Shown("closemenuad"), 0.5f));
+        var ad = AdManager.Instance;
+        Assert.Equal(("1", "1", 3, "Enjoying the race? Rate us 5 stars!"), (ad.Adsinpagesnum, ad.miniadnum, ad.Ratelvlnum, ad.Ratetext));
+        Assert.True(Shown("MenuAd"));
+        Assert.True(FirebaseAnalytics.CollectionEnabled);
+        Assert.Contains(AndroidNotificationCenter.Channels, c => c.Id == "channel_id");
+        Assert.Equal(new[] { (1, 24), (2, 72) }, AndroidNotificationCenter.Scheduled.Select(s =>
+            (s.Id, (int)Math.Round((s.Notification.FireTime - DateTime.Now).TotalHours))));
+        string log = Out(() =>
         {
-            PlayerPrefs.SetInt("isFirstSess", 1);
-            Load("Splash");
-            Assert.False(RunUntil(() => Shown("closemenuad"), 4.8f));
-            Assert.True(RunUntil(() => Shown("closemenuad"), 0.5f));
-            var ad = AdManager.Instance;
-            Assert.Equal(("1", "1", 3, "Enjoying the race? Rate us 5 stars!"), (ad.Adsinpagesnum, ad.miniadnum, ad.Ratelvlnum, ad.Ratetext));
-            Assert.True(Shown("MenuAd"));
-            Assert.True(FirebaseAnalytics.CollectionEnabled);
-            Assert.Contains(AndroidNotificationCenter.Channels, c => c.Id == "channel_id");
-            Assert.Equal(new[] { (1, 24), (2, 72) }, AndroidNotificationCenter.Scheduled.Select(s =>
-                (s.Id, (int)Math.Round((s.Notification.FireTime - DateTime.Now).TotalHours))));
             Click("PromoButton(Clone)");
             ad.Callminiad();
             Click("MiniadButton1");
             Click("closemenuad");
-            Assert.Equal("Menu", Scene);
-        }
-        finally
-        {
-            Console.SetOut(stdout);
-            FirebaseAnalytics.SetAnalyticsCollectionEnabled(true);
-        }
-        Assert.Contains("[url] https://example.com/store/promo-runner", log.ToString());
-        Assert.Contains("[url] https://example.com/store/mini-game-1", log.ToString());
+        });
+        Assert.Equal("Menu", Scene);
+        Assert.Contains("[url] https://example.com/store/promo-runner", log);
+        Assert.Contains("[url] https://example.com/store/mini-game-1", log);
     }
 
     [Fact]

@@ -9,26 +9,6 @@ using Xunit;
 
 public class JobTests2 : GameTest
 {
-    /// Wins the race under way with a tap at the step; ends on the level-complete page or the chest room.
-    static void WinRace()
-    {
-        Player player = GameManager.Instance._player;
-        Wait(1);
-        Assert.True(RunUntil(() => player._animator.GetBool("idle") && player.isGrounded, 10), "the player never reached the step");
-        Click("Tap");
-        Assert.True(RunUntil(() => Shown("LevelComplete") || Shown("ChestRoom"), 30), "no level-complete page");
-    }
-
-    /// The stand-ins' lines ([ads], [url], ...) printed while the action runs.
-    static string Out(Action action)
-    {
-        var old = Console.Out;
-        var w = new StringWriter();
-        Console.SetOut(w);
-        try { action(); } finally { Console.SetOut(old); }
-        return w.ToString();
-    }
-
     static Transform Under(string parent, string path) => Named(parent).transform.Find(path);
     static string Label(int upgrade) => Under("Upgrade" + upgrade, "priceBtn").GetComponentInChildren<Text>().text;
     static string CoinsLabel(string page) => Under(page, "CoinsStatus/Text").GetComponent<Text>().text;
@@ -96,6 +76,7 @@ public class JobTests2 : GameTest
     public void Character_selected_in_the_shop_runs_the_next_race()
     {
         PlayerPrefsX.SetBoolArray(GameEnums.charactersBought, new[] { true, false, true, false });
+        PlayerPrefs.SetInt(GameEnums.totalCoins, 3000);
         Race(1);
         Assert.Equal(new[] { false, true, false, false }, Enumerable.Range(0, 4).Select(i => Named("Fish" + i).activeSelf));
 
@@ -103,6 +84,7 @@ public class JobTests2 : GameTest
         Click("ShowPage5");
         Click("Upgrade2/priceBtn");
         Wait(0.1f);
+        Assert.Equal(3000, StoreManager.GetCoins());
         Assert.Equal(new[] { false, false, true, false }, Enumerable.Range(0, 4).Select(i => Shown("Char" + i)));
         Assert.Same(Under("Char2", "Body").GetComponent<Rigidbody>(), GameManager.Instance._player._rBody);
 

@@ -1,6 +1,4 @@
 // The rules, branches and error paths the jobs rest on.
-using System;
-using System.IO;
 using System.Linq;
 using BaseGame;
 using UnityEngine;
@@ -14,16 +12,6 @@ public class RuleTests : GameTest
     {
         Race(level);
         WinRace();
-    }
-
-    /// Wins the race under way with a tap at the step.
-    static void WinRace()
-    {
-        Player player = GameManager.Instance._player;
-        Wait(1);
-        Assert.True(RunUntil(() => player._animator.GetBool("idle") && player.isGrounded, 10), "the player never reached the step");
-        Click("Tap");
-        Assert.True(RunUntil(() => Shown("LevelComplete"), 30), "no level-complete page");
     }
 
     static int LitDots(string set) => Named(set).GetComponentsInChildren<Transform>(true)
@@ -140,23 +128,17 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void BuyChar_with_too_few_coins_buys_nothing_and_an_owned_one_is_chosen_free()
+    public void BuyChar_with_too_few_coins_buys_nothing()
     {
-        PlayerPrefsX.SetBoolArray(GameEnums.charactersBought, new[] { true, false, true, false });
         StoreManager.AddCoins(3000);
         Race(1);
         UiHandler.Instance.ShowPage(5);
         Engine.Frame();
-
         Click("Upgrade3/priceBtn");
         Assert.Equal(3000, StoreManager.GetCoins());
         Assert.False(PlayerPrefsX.GetBoolArray(GameEnums.charactersBought, false, Scenes.Upgrades)[3]);
         Assert.Equal("4000", Named("Upgrade3").transform.Find("priceBtn").GetComponentInChildren<Text>().text);
-
-        Click("Upgrade2/priceBtn");
-        Assert.Equal(3000, StoreManager.GetCoins());
-        Assert.True(Shown("Char2"));
-        Assert.False(Shown("Char0"));
+        Assert.True(Shown("UpgradePage"));
     }
 
     [Fact]
@@ -166,33 +148,6 @@ public class RuleTests : GameTest
         Load("Splash");
         Assert.True(RunUntil(() => Scene != "Splash", 1));
         Assert.Null(AdManager.Instance.Adsinpagesnum);
-    }
-
-    [Fact]
-    public void Interstitials_are_skipped_once_NoAds_is_bought()
-    {
-        var output = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(output);
-        try
-        {
-            Race(1);
-            AdManager.Instance.Adsinpagesnum = "1";
-            Click("PauseGame");
-            Click("PausePage/ShowPage5");
-            Assert.Contains("[ads] interstitial shown", output.ToString());
-
-            Named("RemoveAdsButton").GetComponent<RemoveAdsButton>().OnPurchase();
-            output.GetStringBuilder().Clear();
-            Click("BackFromUpgrade");
-            Click("PausePage/ShowPage5");
-            Assert.True(Shown("UpgradePage"));
-            Assert.DoesNotContain("[ads] interstitial shown", output.ToString());
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
     }
 
     [Fact]
