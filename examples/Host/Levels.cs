@@ -116,7 +116,8 @@ public static partial class Scenes
     static GameObject Podium(Transform t, int place, float x, float h, float z)
         => Box("Podium" + place, t, new Vector3(x, h, z), new Vector3(1, h, 1), new Vector3(0, -h / 2, 0)).gameObject;
 
-    /// Level 1's TestPlayer, an AI-flagged walker (1 unit/s along its right axis, turned to face +z) that harms no race.
+    /// Level 1's TestPlayer, a walker (1 unit/s along its right axis, turned to face +z) that completes the level when it
+    /// reaches the last point, long after a race run by the player has ended.
     static void TestRunner(Transform t, RouteHandler route)
     {
         var tp = Go("TestPlayer", t, new Vector3(0, 0, -1));
@@ -124,7 +125,6 @@ public static partial class Scenes
         var body = Box("Body", tp.transform, new Vector3(0, 0.25f, 0), new Vector3(0.3f, 0.5f, 0.3f), Vector3.zero, 9).gameObject;
         Go("Model", body.transform, typeof(Animator));
         var p = tp.AddComponent<TestPlayer>();
-        p.isAi = true;
         p._rigidBody = body.AddComponent<Rigidbody>();
         Set(p, "_rHandler", route);
     }

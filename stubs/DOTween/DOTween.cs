@@ -6,10 +6,10 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum LoopType { Restart, Yoyo }
 
     /// Eases the scripts name; every ease runs as a straight line here.
-    public enum Ease { Unset, Linear, InBack, InBounce, InOutCubic, InOutQuart, InOutCirc }
+    public enum Ease { Unset, InBack, InBounce, InOutCubic, InOutQuart, InOutCirc }
 
     /// One running tween: moves a value from its start to its end over Duration seconds (scaled time), after Delay.
     public class Tweener
@@ -29,7 +29,6 @@ namespace DG.Tweening
 
         public float Duration { get; }
         public Ease Ease { get; private set; } = Ease.Unset;
-        public bool IsActive => !killed && running.Contains(this);
 
         internal Tweener(UnityEngine.Object target, Func<Vector3> get, Action<Vector3> set, Vector3 end, float duration, bool punch = false)
         {
@@ -51,8 +50,6 @@ namespace DG.Tweening
             set(start);
             return this;
         }
-
-        public void Kill() { killed = true; }
 
         internal static void KillAll(UnityEngine.Object target)
         {

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace Firebase
 {
-    public enum DependencyStatus { Available, UnavailableOther }
+    public enum DependencyStatus { Available }
 
     public sealed class FirebaseApp
     {
@@ -22,8 +22,6 @@ namespace Firebase.Analytics
         public string Name { get; }
         public object Value { get; }
         public Parameter(string name, long value) { Name = name; Value = value; }
-        public Parameter(string name, double value) { Name = name; Value = value; }
-        public Parameter(string name, string value) { Name = name; Value = value; }
         public override string ToString() => Name + "=" + Convert.ToString(Value, CultureInfo.InvariantCulture);
     }
 

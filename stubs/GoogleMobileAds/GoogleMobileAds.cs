@@ -73,7 +73,6 @@ namespace GoogleMobileAds.Api
             shownFrame = Time.frameCount;
             watched.Add(this);
         }
-        public void Destroy() { loaded = false; watched.Remove(this); }
 
         static void Tick()
         {

@@ -5,7 +5,7 @@ using System.Globalization;
 
 namespace Unity.Notifications.Android
 {
-    public enum Importance { None, Low, Default, High }
+    public enum Importance { High }
 
     public class AndroidNotificationChannel
     {

@@ -12,12 +12,6 @@ public static class PromoServer
     static TcpListener listener;
     static string root, baseUrl;
 
-    /// The base URL while running ("http://127.0.0.1:PORT/"), else null.
-    public static string BaseUrl { get { lock (gate) return baseUrl; } }
-
-    /// The URL of Apps.xml on the running server.
-    public static string AppsXmlUrl => BaseUrl + "Apps.xml";
-
     /// Starts the server once on a free loopback port (later calls return the same URL) and returns its base URL.
     /// folder defaults to the promo folder next to the running assembly. In .xml files "{host}" becomes the base URL without its trailing slash.
     public static string Start(string folder = null)
@@ -33,15 +27,6 @@ public static class PromoServer
             string r = root, u = baseUrl;
             Task.Run(() => AcceptLoop(l, r, u));
             return baseUrl;
-        }
-    }
-
-    public static void Stop()
-    {
-        lock (gate)
-        {
-            listener?.Stop();
-            listener = null; baseUrl = null;
         }
     }
 

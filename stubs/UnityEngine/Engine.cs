@@ -321,7 +321,6 @@ namespace UnityEngine
         public static float time => (float)timeD;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float unscaledTime => (float)unscaledD;
         public static float timeSinceLevelLoad => (float)(timeD - levelLoadD);
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
@@ -338,17 +337,12 @@ namespace UnityEngine
     {
         internal static bool click;
         public static bool GetMouseButtonDown(int button) => button == 0 && click;
-        public static bool GetMouseButton(int button) => button == 0 && click;
-        public static bool GetMouseButtonUp(int button) => button == 0 && click;
     }
 
     public static class Application
     {
         /// No browser here: prints "[url] <url>" (always, whatever the log setting).
         public static void OpenURL(string url) => Console.WriteLine("[url] " + url);
-        public static void Quit() => Console.WriteLine("[quit]");
-        public static bool isEditor => false;
-        public static int targetFrameRate { get; set; } = -1;
     }
 
     public interface ILogger { bool logEnabled { get; set; } }
@@ -359,10 +353,7 @@ namespace UnityEngine
         public static ILogger unityLogger { get; } = new Logger();
         static void Write(object m) { if (unityLogger.logEnabled) Console.WriteLine(m == null ? "Null" : m.ToString()); }
         public static void Log(object message) => Write(message);
-        public static void LogWarning(object message) => Write(message);
         public static void LogError(object message) => Write(message);
-        public static void LogException(Exception exception) => Write(exception);
-        public static void LogFormat(string format, params object[] args) => Write(string.Format(format, args));
     }
 }
 
@@ -373,7 +364,6 @@ namespace UnityEngine.SceneManagement
         public string name { get; }
         public int buildIndex { get; }
         internal Scene(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
-        public bool IsValid() => buildIndex >= 0;
     }
 
     public static class SceneManager
@@ -381,7 +371,6 @@ namespace UnityEngine.SceneManagement
         static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
         static Scene active = new Scene("", -1);
         static int pending = -1;
-        static AsyncOperation pendingOp;
 
         /// The host fills the scene list; build index = order added (adding a name again replaces its build method).
         public static void AddScene(string name, Action build)
@@ -389,12 +378,10 @@ namespace UnityEngine.SceneManagement
             int i = scenes.FindIndex(s => s.name == name);
             if (i >= 0) scenes[i] = (name, build); else scenes.Add((name, build));
         }
-        public static int sceneCountInBuildSettings => scenes.Count;
 
         /// Takes effect at the end of the frame.
         public static void LoadScene(string sceneName) => Request(scenes.FindIndex(s => s.name == sceneName), sceneName);
         public static void LoadScene(int sceneBuildIndex) => Request(sceneBuildIndex, "#" + sceneBuildIndex);
-        public static AsyncOperation LoadSceneAsync(string sceneName) { LoadScene(sceneName); return pendingOp = new AsyncOperation(); }
         public static Scene GetActiveScene() => active;
 
         static void Request(int index, string what)
@@ -407,11 +394,9 @@ namespace UnityEngine.SceneManagement
         {
             if (pending < 0) return;
             int idx = pending; pending = -1;
-            var op = pendingOp; pendingOp = null;
             active = new Scene(scenes[idx].name, idx);
             Engine.LoadNow(scenes[idx].build);
-            op?.Complete();
         }
-        internal static void Clear() { pending = -1; pendingOp = null; active = new Scene("", -1); }
+        internal static void Clear() { pending = -1; active = new Scene("", -1); }
     }
 }

@@ -13,11 +13,10 @@ namespace UnityEngine
 
         public Transform transform { get; private set; }
         public string tag { get; set; } = "Untagged";
+        public bool CompareTag(string t) => tag == t;
         public int layer { get; set; }
         public GameObject gameObject => this;
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, false) { }
         public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0)
         {
             foreach (var t in components) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
@@ -46,7 +45,6 @@ namespace UnityEngine
             activeSelfField = value;
             Engine.RefreshTree(this);
         }
-        public bool CompareTag(string t) => tag == t;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
@@ -74,7 +72,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { foreach (var c in components) if (c is T t) return t; return default; }
-        public Component GetComponent(Type type) { foreach (var c in components) if (type.IsInstanceOfType(c)) return c; return null; }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
@@ -126,13 +123,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (var g in Engine.objects.ToArray()) if (g.activeInHierarchy && g.tag == tag) return g;
-            return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-            => Engine.objects.FindAll(g => g.activeInHierarchy && g.tag == tag).ToArray();
     }
 
     public class Component : Object
@@ -141,16 +131,10 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
         public override string name { get => go?.name; set { if (go != null) go.name = value; } }
-        public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string t) => go.tag == t;
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-            => go.SendMessage(methodName, value, options);
 
         /// Called on a fresh copy after Instantiate copied the fields (parts deep-copy their private state here).
         internal virtual void OnCloned(Component source) { }

@@ -19,15 +19,10 @@ namespace UnityEngine
             }
             return Engine.StartRoutine(this, routine);
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) Engine.StopRoutines(c => c == routine); }
-        public void StopCoroutine(IEnumerator routine) => Engine.StopRoutines(c => c.routine == routine);
-        public void StopAllCoroutines() => Engine.StopRoutines(c => c.owner == this);
 
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Engine.CancelInvokes(i => i.owner == this);
         public void CancelInvoke(string methodName) => Engine.CancelInvokes(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => i.owner == this && i.method == methodName);
 
         public static void print(object message) => Debug.Log(message);
     }
@@ -54,24 +49,9 @@ namespace UnityEngine
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    /// A yield that keeps its coroutine waiting while keepWaiting is true (run as a nested routine).
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> p; public WaitUntil(Func<bool> predicate) { p = predicate; }
-        public override bool keepWaiting => !p();
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1 : 0;
         internal void Complete() => isDone = true;
     }
 }

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60, aspect = 9f / 16f, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000;
+        public float fieldOfView = 60, aspect = 9f / 16f, orthographicSize = 5;
         public bool orthographic;
 
         /// The first active, enabled camera whose GameObject is tagged "MainCamera".
@@ -36,17 +36,12 @@ namespace UnityEngine
     {
         Dictionary<string, object> values = new Dictionary<string, object>();
         string state = "";
-        public float speed { get; set; } = 1;
         public void SetBool(string name, bool value) => values[name] = value;
         public bool GetBool(string name) => values.TryGetValue(name, out var v) && v is bool b && b;
         public void SetInteger(string name, int value) => values[name] = value;
-        public int GetInteger(string name) => values.TryGetValue(name, out var v) && v is int i ? i : 0;
-        public void SetFloat(string name, float value) => values[name] = value;
-        public float GetFloat(string name) => values.TryGetValue(name, out var v) && v is float f ? f : 0;
         /// A set trigger reads true through GetBool until ResetTrigger.
         public void SetTrigger(string name) => values[name] = true;
         public void ResetTrigger(string name) => values[name] = false;
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0) => state = stateName;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(state);
         internal override void OnCloned(Component source) => values = new Dictionary<string, object>(((Animator)source).values);
     }
@@ -61,7 +56,6 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length { get; private set; }
-        public AudioClip() : this("AudioClip", 1f) { }
         /// Stand-in convenience: a named clip of the given length in seconds.
         public AudioClip(string name, float length = 1f) { this.name = name; this.length = length; }
     }
@@ -70,8 +64,8 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute, playOnAwake = true;
-        public float pitch = 1, volume = 1;
+        public bool loop, mute;
+        public float pitch = 1;
         bool playing;
         double start, end;
         public bool isPlaying => playing && !Object.IsNull(clip) && isActiveAndEnabled && (loop || Time.unscaledD < end);
@@ -88,24 +82,14 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material sharedMaterial;
-        /// No per-renderer instance here: material is the shared material.
-        public Material material { get => sharedMaterial; set => sharedMaterial = value; }
-        public int sortingOrder;
     }
     public class MeshRenderer : Renderer { }
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite;
-        public Color color = Color.white;
-    }
+    public class SpriteRenderer : Renderer { }
 
     public class Material : Object
     {
-        public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
-        public Color color = Color.white;
-        public Texture mainTexture;
+        public Vector2 mainTextureOffset;
         public Material() { name = "Material"; }
     }
 
@@ -132,12 +116,7 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
-        public int fontSize;
     }
 
-    public class Canvas : Behaviour
-    {
-        public int sortingOrder;
-    }
+    public class Canvas : Behaviour { }
 }

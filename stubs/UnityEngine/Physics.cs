@@ -9,7 +9,6 @@ namespace UnityEngine
         public bool enabled = true;
         public bool isTrigger;
         public Rigidbody attachedRigidbody => go.GetComponentInParent<Rigidbody>();
-        public Bounds bounds => WorldBounds();
         internal virtual Bounds WorldBounds() => new Bounds(transform.position, Vector3.zero);
         internal bool Live => !destroyed && enabled && go.activeInHierarchy;
     }
@@ -53,8 +52,6 @@ namespace UnityEngine
         public float distance { get; internal set; }
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
-        public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
     }
 
     public class Collision
@@ -66,13 +63,12 @@ namespace UnityEngine
         public Collider collider { get; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
         public Vector3 relativeVelocity { get; }
     }
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2), AllLayers = -1, IgnoreRaycastLayer = 1 << 2;
+        public const int DefaultRaycastLayers = ~(1 << 2);
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
         static readonly bool[,] ignored = new bool[32, 32];
         static Dictionary<(int, int), (Collider a, Collider b)> contacts = new Dictionary<(int, int), (Collider, Collider)>();
@@ -80,7 +76,6 @@ namespace UnityEngine
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
         { ignored[layer1, layer2] = ignore; ignored[layer2, layer1] = ignore; }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignored[layer1, layer2];
 
         internal static void Reset()
         {
@@ -183,10 +178,6 @@ namespace UnityEngine
             => Cast(origin, direction, maxDistance, layerMask, out hitInfo);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
             => Cast(ray.origin, ray.direction, maxDistance, layerMask, out hitInfo);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-            => Cast(origin, direction, maxDistance, layerMask, out _);
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-            => Cast(ray.origin, ray.direction, maxDistance, layerMask, out _);
 
         static bool Cast(Vector3 o, Vector3 dir, float maxDistance, int mask, out RaycastHit hit)
         {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
+    public enum Space { Self }
 
     public class Transform : Component, IEnumerable
     {
@@ -25,7 +25,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => lp; set => lp = value; }
         public Quaternion localRotation { get => lr; set => lr = value.normalized; }
         public Vector3 localScale { get => ls; set => ls = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
 
         public Vector3 position
         {
@@ -38,12 +37,10 @@ namespace UnityEngine
             set => lr = parentField == null ? value.normalized : Quaternion.Inverse(parentField.rotation) * value.normalized;
         }
         public Vector3 lossyScale { get { GetWorld(out _, out _, out var s); return s; } }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
 
-        public Vector3 TransformPoint(Vector3 p) { GetWorld(out var wp, out var wr, out var ws); return wp + wr * Vector3.Scale(ws, p); }
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             GetWorld(out var wp, out var wr, out var ws);
@@ -51,20 +48,12 @@ namespace UnityEngine
             return new Vector3(Div(v.x, ws.x), Div(v.y, ws.y), Div(v.z, ws.z));
         }
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
         public Transform parent { get => parentField; set => SetParent(value, true); }
         public Transform root { get { var t = this; while (t.parentField != null) t = t.parentField; return t; } }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public int GetSiblingIndex() => parentField == null ? 0 : parentField.children.IndexOf(this);
-        public void SetSiblingIndex(int index)
-        {
-            if (parentField == null) return;
-            var l = parentField.children; l.Remove(this);
-            l.Insert(System.Math.Max(0, System.Math.Min(index, l.Count)), this);
-        }
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentField) if (t == p) return true; return false; }
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
@@ -76,7 +65,6 @@ namespace UnityEngine
             p?.children.Add(this);
         }
 
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if ((object)p != null && p.IsChildOf(this)) return;
@@ -107,8 +95,6 @@ namespace UnityEngine
         }
 
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
             var d = worldPosition - position;
@@ -120,7 +106,6 @@ namespace UnityEngine
             var q = Quaternion.Euler(eulers);
             if (relativeTo == Space.Self) localRotation = lr * q; else rotation = q * rotation;
         }
-        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
     }
 
     public class RectTransform : Transform

@@ -9,7 +9,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal abstract UnityEventBase CloneMapped(Func<object, object> map);
-        public abstract void RemoveAllListeners();
         /// Copies a listener for an Instantiate copy: a delegate on a script inside the copied hierarchy is re-pointed at the copy.
         internal static D Remap<D>(D d, Func<object, object> map) where D : Delegate
         {
@@ -23,9 +22,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public override void RemoveAllListeners() => listeners.Clear();
-        public int listenerCount => listeners.Count;
         public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
         internal override UnityEventBase CloneMapped(Func<object, object> map)
         {
@@ -44,15 +40,12 @@ namespace UnityEngine.UI
     public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
-        public RectTransform rectTransform => transform as RectTransform;
     }
     public class MaskableGraphic : Graphic { }
 
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : MaskableGraphic

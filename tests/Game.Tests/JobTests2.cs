@@ -232,5 +232,6 @@ public class JobTests2 : GameTest
         Click("Tap");
         Wait(0.2f);
         Assert.True(walker.Find("Body").position.y > 1, "the test player did not jump on the click");
+        Assert.True(RunUntil(() => Shown("LevelComplete"), 40), "the test player did not complete the level");
     }
 }
