@@ -34,42 +34,47 @@ namespace GoogleMobileAds.Api
         public double Amount { get; set; }
     }
 
-    public class InterstitialAd
+    /// What both ad kinds share: an ad is ready once loaded, and a loaded ad shows once.
+    public abstract class Ad
     {
-        readonly string adUnitId;
+        protected readonly string adUnitId;
         bool loaded;
-        public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
+        protected Ad(string adUnitId) { this.adUnitId = adUnitId; }
         public void LoadAd(AdRequest request) { loaded = true; }
         public bool IsLoaded() => loaded;
-        public void Show()
+        protected void Unload() { loaded = false; }
+
+        /// Prints the showing of a loaded ad and returns true; an ad that is not loaded does not show.
+        protected bool ShowOnce(string kind)
         {
-            if (!loaded) return;
+            if (!loaded) return false;
             loaded = false;
-            Console.WriteLine($"[ads] interstitial shown ({adUnitId})");
+            Console.WriteLine($"[ads] {kind} shown ({adUnitId})");
+            return true;
         }
-        public void Destroy() { loaded = false; }
     }
 
-    public class RewardedAd
+    public class InterstitialAd : Ad
+    {
+        public InterstitialAd(string adUnitId) : base(adUnitId) { }
+        public void Show() { ShowOnce("interstitial"); }
+        public void Destroy() { Unload(); }
+    }
+
+    public class RewardedAd : Ad
     {
         static readonly List<RewardedAd> watched = new List<RewardedAd>();
         static RewardedAd() { Engine.FrameUpdate += Tick; }
 
-        readonly string adUnitId;
-        bool loaded;
         int shownFrame;
 
         /// Raised on the frame after Show (the viewer watched to the end), never inside Show.
         public event EventHandler<Reward> OnUserEarnedReward;
 
-        public RewardedAd(string adUnitId) { this.adUnitId = adUnitId; }
-        public void LoadAd(AdRequest request) { loaded = true; }
-        public bool IsLoaded() => loaded;
+        public RewardedAd(string adUnitId) : base(adUnitId) { }
         public void Show()
         {
-            if (!loaded) return;
-            loaded = false;
-            Console.WriteLine($"[ads] rewarded shown ({adUnitId})");
+            if (!ShowOnce("rewarded")) return;
             shownFrame = Time.frameCount;
             watched.Add(this);
         }

@@ -75,8 +75,8 @@ public class JobTests1 : GameTest
     public void Race_tap_at_the_step_wins_raises_progress_and_shows_level_complete()
     {
         Race(1);
-        TapWhenBlocked();
-        Assert.True(RunUntil(() => Shown("LevelComplete"), 10));
+        WinRace();
+        Assert.True(Shown("LevelComplete"));
         Assert.Equal(2, Progress);
         Assert.False(Shown("FailPage"));
         Assert.Equal("1", P.rankTxt.text);
@@ -220,8 +220,8 @@ public class JobTests1 : GameTest
     public void Level_complete_collects_a_key_and_shows_stars_scores_and_progress_bars()
     {
         Race(1);
-        TapWhenBlocked();
-        Assert.True(RunUntil(() => Shown("LevelComplete"), 10));
+        WinRace();
+        Assert.True(Shown("LevelComplete"));
         Assert.True(Enumerable.Range(0, 3).All(i => Shown("Star" + i)));
         Wait(6);
         Assert.Equal(1, PlayerPrefs.GetInt(GameEnums.keysCollected));
