@@ -14,18 +14,39 @@ namespace BaseGame
     {
         #region Variables
         public UiElementSet[] elementSets;
+        Coroutine tweenOut;
+        readonly Dictionary<Transform, Vector3> startPositions = new Dictionary<Transform, Vector3>();
+        readonly Dictionary<Image, Color> startColors = new Dictionary<Image, Color>();
         #endregion
         #region Class Methods
         public void TweenOutAllElements()
         {
-            StartCoroutine(TweenOut());
+            // A page already on its way out keeps the tween-out it has.
+            if (tweenOut == null)
+            {
+                tweenOut = StartCoroutine(TweenOut());
+            }
+        }
+
+        /// <summary>
+        /// Sent when UIHandlerBase shows the page: a tween-out still pending is dropped, so the
+        /// page stays shown with its elements in place.
+        /// </summary>
+        void OnPageShown()
+        {
+            if (tweenOut != null)
+            {
+                StopCoroutine(tweenOut);
+                tweenOut = null;
+                PutElementsBack();
+            }
         }
 
         IEnumerator TweenOut()
         {
             float longest = 0;
-            var startPositions = new Dictionary<Transform, Vector3>();
-            var startColors = new Dictionary<Image, Color>();
+            startPositions.Clear();
+            startColors.Clear();
             foreach (UiElementSet set in elementSets)
             {
                 for (int i = 0; i < set.elements.Length; i++)
@@ -45,14 +66,22 @@ namespace BaseGame
                 }
             }
             yield return new WaitForSeconds(longest);
+            tweenOut = null;
             gameObject.SetActive(false);
             // The elements go back in place, so the page is whole when it is shown again.
+            PutElementsBack();
+        }
+
+        void PutElementsBack()
+        {
             foreach (var pair in startPositions)
             {
+                pair.Key.DOKill();
                 pair.Key.position = pair.Value;
             }
             foreach (var pair in startColors)
             {
+                pair.Key.DOKill();
                 pair.Key.color = pair.Value;
             }
         }

@@ -192,6 +192,7 @@ namespace BaseGame
             if (pages[index] != null)
             {
                 pages[index].SetActive(true);
+                pages[index].SendMessage("OnPageShown", SendMessageOptions.DontRequireReceiver);
             }
             if (index == 0)
             {

@@ -103,8 +103,8 @@ namespace DG.Tweening
         public static Tweener DOPunchScale(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1)
             => new Tweener(t, () => t.localScale, v => t.localScale = v, punch, duration, punch: true);
 
-        /// Stops every tween of this transform where it is.
-        public static void DOKill(this Transform t) => Tweener.KillAll(t);
+        /// Stops every tween of this transform or image where it is.
+        public static void DOKill(this Component target) => Tweener.KillAll(target);
 
         public static Tweener DOFade(this Image image, float endValue, float duration)
             => new Tweener(image, () => new Vector3(image.color.a, 0, 0),

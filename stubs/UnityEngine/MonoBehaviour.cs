@@ -19,6 +19,7 @@ namespace UnityEngine
             }
             return Engine.StartRoutine(this, routine);
         }
+        public void StopCoroutine(Coroutine routine) => Engine.StopRoutines(c => c == routine);
 
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);

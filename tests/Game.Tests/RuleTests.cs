@@ -97,6 +97,28 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void The_pause_page_shown_again_while_it_tweens_out_stays_shown_with_its_buttons_in_place()
+    {
+        Race(1);
+        Click("PauseGame");
+        Wait(1);
+        Transform resume = Named("ResumeGame").transform;
+        Vector3 inPlace = resume.position;
+        Click("ResumeGame");
+        Wait(0.2f);
+        Click("PauseGame");
+        Wait(2);
+        Assert.True(Shown("PausePage"));
+        Assert.Equal(inPlace, resume.position);
+        Transform player = GameManager.Instance._player.transform;
+        float z = player.position.z;
+        Click("ResumeGame");
+        Assert.True(RunUntil(() => Shown("HUD") && !Shown("PausePage"), 1));
+        Wait(0.5f);
+        Assert.True(player.position.z > z, "the race did not go on");
+    }
+
+    [Fact]
     public void Boss_progress_completes_a_set_of_4_then_counts_sets_of_7()
     {
         GameManager.completesForChest = 3;
