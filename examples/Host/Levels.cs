@@ -116,8 +116,8 @@ public static partial class Scenes
     static GameObject Podium(Transform t, int place, float x, float h, float z)
         => Box("Podium" + place, t, new Vector3(x, h, z), new Vector3(1, h, 1), new Vector3(0, -h / 2, 0)).gameObject;
 
-    /// Level 1's TestPlayer, a walker (1 unit/s along its right axis, turned to face +z) that completes the level when it
-    /// reaches the last point, long after a race run by the player has ended.
+    /// Level 1's TestPlayer, a walker (1 unit/s along its right axis, turned to face +z) beside the racing player: marked AI,
+    /// it stops at the last point and ends no race.
     static void TestRunner(Transform t, RouteHandler route)
     {
         var tp = Go("TestPlayer", t, new Vector3(0, 0, -1));
@@ -126,6 +126,7 @@ public static partial class Scenes
         Go("Model", body.transform, typeof(Animator));
         var p = tp.AddComponent<TestPlayer>();
         p._rigidBody = body.AddComponent<Rigidbody>();
+        p.isAi = true;
         Set(p, "_rHandler", route);
     }
 

@@ -91,7 +91,7 @@ public static partial class Scenes
         var fail = Ui("FailPage", c).transform;
         tf[4] = Txt("FailScore", fail); tf[5] = Txt("FailCoins", fail); tf[6] = Txt("FailTime", fail);
         Btn("Retry", fail, ui.Retry);
-        Btn("OnlyRetry", fail, ((UIHandlerBase)ui).OnlyRetry);
+        Btn("OnlyRetry", fail, ui.OnlyRetry);
         Btn("GoMenu", fail, ui.GoMenu);
         var skip = Btn("SkipLevel", fail, ui.SkipLevel).gameObject;
 
@@ -118,8 +118,6 @@ public static partial class Scenes
         var x2Btn = Btn("X2Coins", lc, x2.WatchVideoToGetCoins).gameObject;
         var next = Btn("NextLevel", lc, ui.NextLevel);
         next.gameObject.AddComponent<ScaleTween>();
-        Btn("OnlyRetry", lc, ui.OnlyRetry);
-        Btn("ShowPage5", lc, () => ui.ShowPage(5));
         Btn("ResetGame", lc, ui.ResetGame);
         Btn("Callminiad", lc, () => AdManager.Instance.Callminiad());
         Coins(lc);
@@ -131,7 +129,7 @@ public static partial class Scenes
 
         // 3: continue page (also the fish selection)
         var cont = Ui("ContinuePage", c).transform;
-        var try0 = Ui("TryAgain0", cont).transform;
+        var try0 = Off(Ui("TryAgain0", cont)).transform;
         var try1 = Off(Ui("TryAgain1", cont));
         Set(ui, "timerTxt", Txt("TimerTxt", try0, "5"), "failtimer", Img("FailTimer", try0), "failTimer2", Img("FailTimer2", try0),
             "continueBtn", Btn("VideoContinue", try0, ui.VideoContinue), "TryAgainTypes", new[] { try0.gameObject, try1 });
@@ -160,9 +158,8 @@ public static partial class Scenes
             Btn("priceBtn", "", it, () => uh.BuyChar(k));
             Btn("VideoBtn", it, () => uh.WatchToUnlockMe(it));
         }
-        var all = Btn("UnlockAllBtn", up, UpgradeHandler.UnlockAll);
-        var wuc = Btn("WatchToUnlockChar", "Watch to unlock", up);
-        wuc.onClick.AddListener(() => uh.WatchToUnlockChar(wuc));
+        // UnlockAll is the store's callback after payment: the button keeps no click handler.
+        var all = Btn("UnlockAllBtn", up);
         var wac = Btn("WatchToAddCoins", up);
         wac.onClick.AddListener(() => uh.WatchToAddCoins(wac));
         Btn("ShowStore", up, uh.ShowStore);
@@ -181,7 +178,21 @@ public static partial class Scenes
         Set(fh, "fishUnlockPage", true);
         Btn("ShowFishSelectionFromFishUnlock", fu, ui.ShowFishSelectionFromFishUnlock);
         Btn("HideFishUnlock", fu, ui.HideFishUnlock, () => ui.ShowFishBtn(true));
-        uh._chars = fh;
+        // The page's own UpgradeHandler unlocks the character the page shows (the shop's is off with page 5), with a row per
+        // character for its labels.
+        var fuh = fu.gameObject.AddComponent<UpgradeHandler>();
+        fuh._chars = fh;
+        fuh._upgradePanel = Ui("Rows", fu).GetComponent<RectTransform>();
+        var rows = new Transform[Upgrades];
+        for (int i = 0; i < Upgrades; i++)
+        {
+            rows[i] = Ui("Row" + i, fuh._upgradePanel).transform;
+            Txt("priceBtn", rows[i]);
+            Go("VideoBtn", rows[i]);
+        }
+        Set(fuh, "upgrades", rows, "unlockAllBtn", all);
+        var wuc = Btn("WatchToUnlockChar", "Watch to unlock", fu);
+        wuc.onClick.AddListener(() => fuh.WatchToUnlockChar(wuc));
 
         // 7: store page; the purchase buttons' OnPurchase is the store's callback, wired to no click
         var st = Ui("StorePage", c).transform;

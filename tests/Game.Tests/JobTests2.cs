@@ -137,6 +137,9 @@ public class JobTests2 : GameTest
         Assert.Equal(680, StoreManager.GetCoins());
         Assert.Equal("+680", CoinsLabel("LevelComplete"));
 
+        Click("ResetGame");
+        Wait(0.1f);
+        Click("PauseGame");
         Click("ShowPage5");
         Click("ShowStore");
         Click("WatchVideoCoins");
@@ -194,6 +197,9 @@ public class JobTests2 : GameTest
         Click("Callminiad");
         Assert.True(Shown("MiniadButton2") && !Shown("MiniadButton1"));
 
+        Click("NextLevel");
+        Wait(0.1f);
+        Click("PauseGame");
         Assert.Contains("[ads] interstitial shown", Out(() => Click("ShowPage5")));
         Click("ShowStore");
         Assert.Contains("[url] https://play.google.com/store/apps/details?id=" + Scenes.AppId, Out(() => Click("OpenLink")));
@@ -216,7 +222,11 @@ public class JobTests2 : GameTest
         Assert.True(Shown("LoadingPage"), "the loading overlay did not stay over the game");
         Transform windmill = Named("Windmill").transform, cloud = Named("Cloud").transform, walker = Named("TestPlayer").transform;
         Material water = Named("Water").GetComponent<MeshRenderer>().sharedMaterial;
-        Wait(0.8f);
+        Wait(0.5f);
+        Click("Tap");
+        Wait(0.2f);
+        Assert.True(walker.Find("Body").position.y > 1, "the test player did not jump on the click");
+        Wait(0.1f);
         Assert.Equal(0, windmill.rotation.eulerAngles.z, 1);
         Assert.True(RunUntil(() => Engine.Objects.Any(g => g.name == "CoinEffect(Clone)"), 2), "no coin effect");
         GameObject effect = Engine.Objects.First(g => g.name == "CoinEffect(Clone)");
@@ -229,9 +239,11 @@ public class JobTests2 : GameTest
         Assert.InRange(cloud.position.x, -2.9f, 0f);
         Assert.InRange(water.mainTextureOffset.x, 0.5f, 1f);
         Assert.InRange(walker.position.z, 1.5f, 3f);
-        Click("Tap");
-        Wait(0.2f);
-        Assert.True(walker.Find("Body").position.y > 1, "the test player did not jump on the click");
-        Assert.True(RunUntil(() => Shown("LevelComplete"), 40), "the test player did not complete the level");
+        Animator walkerAnimator = walker.GetComponentInChildren<Animator>();
+        Assert.True(RunUntil(() => walkerAnimator.GetBool("idle"), 40), "the test player did not reach its last point");
+        float end = walker.position.z;
+        Wait(3);
+        Assert.Equal(end, walker.position.z);
+        Assert.False(Shown("LevelComplete"), "the test player won the race of a player who has not finished");
     }
 }
