@@ -148,8 +148,8 @@ public class AdManager : MonoBehaviour
 
         if (_admobInterstitialView.IsLoaded())
         {
+            _admobInterstitialView.OnAdClosed += (sender, args) => ((InterstitialAd)sender).Destroy();
             _admobInterstitialView.Show();
-            _admobInterstitialView.Destroy();
 
             RequestInterstitial();
         }

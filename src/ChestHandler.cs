@@ -87,7 +87,7 @@ public class ChestHandler : MonoBehaviour
         chest.GetComponent<Button>().enabled = false;
         chest.localScale = Vector3.one;
         chest.DOKill();
-        if (chestsOpen >= 3&&views<3)
+        if (chestsOpen >= 3)
         {
             for (int i = 0; i < chests.Length; i++)
             {
@@ -100,6 +100,8 @@ public class ChestHandler : MonoBehaviour
 
     IEnumerator openChest()
     {
+        // The chest opened now; the field changes when the next chest is opened during the waits.
+        int randChest = this.randChest;
         toHide.SetActive(false);
 
         PlayerPrefs.SetInt(GameEnums.keysCollected, 0);

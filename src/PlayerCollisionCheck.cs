@@ -132,19 +132,19 @@ public class PlayerCollisionCheck : MonoBehaviour
     #endregion
     #region Class Methods
     /// <summary>
-    /// Skips ahead two path points and places the player on the first child of the point before the
-    /// new index. Example: currentPoint 5 becomes 7, and the player lands on pathObjects[6].
-    /// currentPoint + 1 must stay below pathObjects.Length.
+    /// Moves on one path point, at most to the last, and places the player on its first child, which
+    /// it reaches at once and runs on from. Example: currentPoint 5 becomes 6, the player lands on
+    /// pathObjects[6] and heads for pathObjects[7].
     /// </summary>
     public void PlaceAtSafePoint()
     {
         GetComponentInChildren<Animator>().SetBool("idle",true);
         
-        _player.currentPoint += 2;
+        _player.currentPoint = Mathf.Min(_player.currentPoint + 1, _player._rHandler.pathObjects.Length - 1);
        
         
-        _player.currentPathObject = _player._rHandler.pathObjects[_player.currentPoint-1].GetChild(0);
-        _player.transform.position= _player._rHandler.pathObjects[_player.currentPoint-1].GetChild(0).position;
+        _player.currentPathObject = _player._rHandler.pathObjects[_player.currentPoint].GetChild(0);
+        _player.transform.position= _player._rHandler.pathObjects[_player.currentPoint].GetChild(0).position;
         transform.localPosition = Vector3.up * 1.5f;
 
         GetComponent<Rigidbody>().velocity = Vector3.zero;

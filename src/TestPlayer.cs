@@ -3,8 +3,8 @@ using BaseGame;
 #region Enumerations
 #endregion
 /// <summary>
-/// Minimal route follower. It walks toward each path point, jumps on click and stops at the last
-/// point.
+/// Minimal route follower. It walks toward each path point, jumps on click unless it is an AI runner
+/// and stops at the last point.
 /// </summary>
 public class TestPlayer : MonoBehaviour
 {
@@ -16,6 +16,7 @@ public class TestPlayer : MonoBehaviour
     private float speed=1;
     public bool isAi;
     public Rigidbody _rigidBody;
+    private bool clicked;
     
     #endregion
     #region In-Built Methods
@@ -24,6 +25,16 @@ public class TestPlayer : MonoBehaviour
         currentPathObject = _rHandler.pathObjects[currentPoint].GetChild(0);
         CalcDirection();
 
+    }
+
+    // A click is read in the frame it happens and kept for the next physics step. AI runners don't
+    // jump on the player's click.
+    private void Update()
+    {
+        if (!isAi && Input.GetMouseButtonDown(0))
+        {
+            clicked = true;
+        }
     }
 
     private void FixedUpdate()
@@ -40,8 +51,9 @@ public class TestPlayer : MonoBehaviour
         _tempRotaion.z = 0;
         _rigidBody.rotation = _tempRotaion;
 
-        if (Input.GetMouseButtonDown(0))
+        if (clicked)
         {
+            clicked = false;
             _rigidBody.velocity = Vector3.up * 7;
         }
         if (Vector3.Distance(transform.position, currentPathObject.position) < .2f)

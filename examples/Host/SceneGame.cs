@@ -214,9 +214,10 @@ public static partial class Scenes
         var cr = Ui("ChestRoom", c).transform;
         var ch = cr.gameObject.AddComponent<ChestHandler>();
         var grid = Ui("ChestGrid", cr).transform;
-        ch.chests = new Transform[3];
+        // More chests than keys: a key opens the chest picked, and the rest close after the third.
+        ch.chests = new Transform[6];
         ch.keys = new Image[3];
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < 6; i++)
         {
             var b = Btn("Chest" + i, grid);
             b.onClick.AddListener(() => ch.OpenChest(b.transform));
@@ -225,7 +226,7 @@ public static partial class Scenes
             Img("Chest selection", b.transform);
             Txt("prizeTxt", b.transform);
             ch.chests[i] = b.transform;
-            ch.keys[i] = Img("ChestKey" + i, cr);
+            if (i < 3) ch.keys[i] = Img("ChestKey" + i, cr);
         }
         ch.chestGrid = grid.gameObject;
         ch.toHide = Txt("PickAChest", cr, "Open a chest with each key").gameObject;

@@ -283,6 +283,7 @@ namespace BaseGame
                   }
                   else
                   {
+                      cancelTimer();
                       StartCoroutine(ShowRetryPage(1));
                   }
             }

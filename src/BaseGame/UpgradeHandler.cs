@@ -324,10 +324,10 @@ namespace BaseGame
             {
                 GameObject currentCoin = Instantiate(original: coinRef, coinRef.transform.parent);
                 currentCoin.SetActive(true);
-                // Random offset up to 5 units. The z value is pinned to the reference coin so the
-                // copies stay in its plane.
+                // Random offset up to 5 units. The z offset is 0 so the copies stay in the
+                // reference coin's plane.
                 Vector3 pos = UnityEngine.Random.insideUnitSphere * 5;
-                pos.z = coinRef.transform.position.z;
+                pos.z = 0;
                 currentCoin.transform.position = coinRef.transform.position + pos;
                 currentCoin.transform.DOScale(Vector3.zero, UnityEngine.Random.Range(0.25f, 0.6f)).From();
                 float animationTime = UnityEngine.Random.Range(0.4f, 0.8f);

@@ -1,4 +1,4 @@
-// Stand-in for Google Mobile Ads (GoogleMobileAds.Api): no ad network; a loaded ad shows at once and a rewarded viewer always watches to the end.
+// Stand-in for Google Mobile Ads (GoogleMobileAds.Api): no ad network; a loaded ad shows at once; on the next frame the viewer closes an interstitial and watches a rewarded ad to the end.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -34,15 +34,22 @@ namespace GoogleMobileAds.Api
         public double Amount { get; set; }
     }
 
-    /// What both ad kinds share: an ad is ready once loaded, and a loaded ad shows once.
+    /// What both ad kinds share: an ad is ready once loaded, a loaded ad shows once, and the viewer is
+    /// done with it on the frame after Show (never inside Show), unless it is destroyed first.
     public abstract class Ad
     {
+        static readonly List<Ad> showing = new List<Ad>();
+        static Ad() { Engine.FrameUpdate += Tick; }
+
         protected readonly string adUnitId;
         bool loaded;
+        int shownFrame;
         protected Ad(string adUnitId) { this.adUnitId = adUnitId; }
         public void LoadAd(AdRequest request) { loaded = true; }
         public bool IsLoaded() => loaded;
-        protected void Unload() { loaded = false; }
+
+        /// Tears the ad down: a showing ad goes with it, and its viewer never gets to the end.
+        protected void Unload() { loaded = false; showing.Remove(this); }
 
         /// Prints the showing of a loaded ad and returns true; an ad that is not loaded does not show.
         protected bool ShowOnce(string kind)
@@ -50,45 +57,54 @@ namespace GoogleMobileAds.Api
             if (!loaded) return false;
             loaded = false;
             Console.WriteLine($"[ads] {kind} shown ({adUnitId})");
+            shownFrame = Time.frameCount;
+            showing.Add(this);
             return true;
+        }
+
+        /// The viewer is done with the ad.
+        protected abstract void Finish();
+
+        static void Tick()
+        {
+            foreach (var ad in showing.ToArray())
+            {
+                if (Time.frameCount == ad.shownFrame) continue;
+                showing.Remove(ad);
+                if (Time.frameCount < ad.shownFrame) continue;   // Engine.Reset since Show: the viewer is gone
+                ad.Finish();
+            }
         }
     }
 
     public class InterstitialAd : Ad
     {
+        /// Raised when the viewer closes the ad, on the frame after Show.
+        public event EventHandler<EventArgs> OnAdClosed;
+
         public InterstitialAd(string adUnitId) : base(adUnitId) { }
         public void Show() { ShowOnce("interstitial"); }
         public void Destroy() { Unload(); }
+
+        protected override void Finish()
+        {
+            Console.WriteLine($"[ads] interstitial closed ({adUnitId})");
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
     }
 
     public class RewardedAd : Ad
     {
-        static readonly List<RewardedAd> watched = new List<RewardedAd>();
-        static RewardedAd() { Engine.FrameUpdate += Tick; }
-
-        int shownFrame;
-
         /// Raised on the frame after Show (the viewer watched to the end), never inside Show.
         public event EventHandler<Reward> OnUserEarnedReward;
 
         public RewardedAd(string adUnitId) : base(adUnitId) { }
-        public void Show()
-        {
-            if (!ShowOnce("rewarded")) return;
-            shownFrame = Time.frameCount;
-            watched.Add(this);
-        }
+        public void Show() { ShowOnce("rewarded"); }
 
-        static void Tick()
+        protected override void Finish()
         {
-            foreach (var ad in watched.ToArray())
-            {
-                if (Time.frameCount == ad.shownFrame) continue;
-                watched.Remove(ad);
-                if (Time.frameCount < ad.shownFrame) continue;   // Engine.Reset since Show: the viewer is gone
-                Console.WriteLine($"[ads] rewarded watched to the end ({ad.adUnitId}): reward earned");
-                ad.OnUserEarnedReward?.Invoke(ad, new Reward { Type = "coins", Amount = 1 });
-            }
+            Console.WriteLine($"[ads] rewarded watched to the end ({adUnitId}): reward earned");
+            OnUserEarnedReward?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
         }
     }
 }

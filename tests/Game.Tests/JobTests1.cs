@@ -116,8 +116,16 @@ public class JobTests1 : GameTest
         Assert.False(P._rBody.gameObject.activeSelf);
         int point = P.currentPoint;
         Assert.True(RunUntil(() => P._rBody.gameObject.activeSelf, 1.5f));
-        Assert.Equal(point + 2, P.currentPoint);
         Assert.Equal(P._rHandler.pathObjects[point + 1].position.z, P.transform.position.z, 2);
+        Click("Tap");
+        Assert.Equal(point + 2, P.currentPoint);
+
+        Race(1);
+        TapWhenBlocked();
+        Assert.True(RunUntil(() => !P.playerActive, 20), "no podium");
+        Click("Tap");
+        Assert.True(RunUntil(() => Shown("LevelComplete"), 5));
+        Assert.Equal(P._rHandler.pathObjects.Last().position.z, P.transform.position.z, 2);
     }
 
     [Fact]

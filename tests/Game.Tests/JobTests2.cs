@@ -117,6 +117,15 @@ public class JobTests2 : GameTest
         Assert.Equal(prizes, StoreManager.GetCoins());
         Assert.Equal(0, PlayerPrefs.GetInt(GameEnums.keysCollected));
         Assert.True(Shown("WatchVideoToGetKeys"));
+        for (int round = 1; round <= 3; round++)
+        {
+            Click("WatchVideoToGetKeys");
+            for (int i = 0; i < 3; i++) Click("Chest" + i);
+            Wait(3.1f);
+            Assert.All(Enumerable.Range(0, 3), i => Assert.NotEqual("", Under("Chest" + i, "prizeTxt").GetComponent<Text>().text));
+        }
+        Assert.False(Shown("WatchVideoToGetKeys"));
+        Assert.False(Named("Chest3").GetComponent<Button>().enabled, "a fourth chest opened after the third video");
         Click("ShowLC");
         Assert.True(RunUntil(() => Shown("LevelComplete"), 2));
     }
@@ -200,7 +209,9 @@ public class JobTests2 : GameTest
         Click("NextLevel");
         Wait(0.1f);
         Click("PauseGame");
-        Assert.Contains("[ads] interstitial shown", Out(() => Click("ShowPage5")));
+        string interstitial = Out(() => Click("ShowPage5"));
+        Assert.Contains("[ads] interstitial shown", interstitial);
+        Assert.Contains("[ads] interstitial closed", interstitial);
         Click("ShowStore");
         Assert.Contains("[url] https://play.google.com/store/apps/details?id=" + Scenes.AppId, Out(() => Click("OpenLink")));
         Named("RemoveAdsButton").GetComponent<RemoveAdsButton>().OnPurchase();
@@ -222,11 +233,15 @@ public class JobTests2 : GameTest
         Assert.True(Shown("LoadingPage"), "the loading overlay did not stay over the game");
         Transform windmill = Named("Windmill").transform, cloud = Named("Cloud").transform, walker = Named("TestPlayer").transform;
         Material water = Named("Water").GetComponent<MeshRenderer>().sharedMaterial;
-        Wait(0.5f);
+        Wait(0.4f);
+        Click("Tap");
+        Wait(0.1f);
+        Assert.True(walker.Find("Body").position.y < 0.6f, "the AI test player jumped on the player's click");
+        walker.GetComponent<TestPlayer>().isAi = false;
         Click("Tap");
         Wait(0.2f);
         Assert.True(walker.Find("Body").position.y > 1, "the test player did not jump on the click");
-        Wait(0.1f);
+        walker.GetComponent<TestPlayer>().isAi = true;
         Assert.Equal(0, windmill.rotation.eulerAngles.z, 1);
         Assert.True(RunUntil(() => Engine.Objects.Any(g => g.name == "CoinEffect(Clone)"), 2), "no coin effect");
         GameObject effect = Engine.Objects.First(g => g.name == "CoinEffect(Clone)");

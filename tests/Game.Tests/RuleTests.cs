@@ -89,11 +89,16 @@ public class RuleTests : GameTest
         Click("VideoContinue");
         Assert.False(Shown("ContinuePage"));
 
+        Wait(2);
         ui.totalContinues = 3;
         ui.ShowFail();
         Wait(1.1f);
         Assert.False(Shown("ContinuePage"));
         Assert.True(Shown("FailPage"));
+        int coins = StoreManager.GetCoins();
+        Assert.True(coins > 0);
+        Wait(7);
+        Assert.Equal(coins, StoreManager.GetCoins());
     }
 
     [Fact]
