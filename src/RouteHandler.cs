@@ -75,7 +75,7 @@ public class RouteHandler : MonoBehaviour
                 {
                     // The tile one point ahead snaps to full size in case it had not finished
                     // growing.
-                    pathObjects[_player.currentPoint + 1].GetChild(1).localScale = Vector3.one * 0.79f;
+                    pathObjects[_player.currentPoint + 1].GetChild(1).localScale = Vector3.one * orgScale;
                 }
 
                  // The tile two points ahead grows at 3.5 per second, clamped to 0.79. From 0.2 it
@@ -87,7 +87,7 @@ public class RouteHandler : MonoBehaviour
             {
                 if (pathObjects[_player.currentPoint + 1].GetChild(1))
                 {
-                    pathObjects[_player.currentPoint + 1].GetChild(1).localScale = Vector3.one * 0.79f;
+                    pathObjects[_player.currentPoint + 1].GetChild(1).localScale = Vector3.one * orgScale;
                 }
 
                 pathObjects[_player.currentPoint + 2].GetChild(1).localScale += Vector3.one * Time.deltaTime * speed;
@@ -97,7 +97,7 @@ public class RouteHandler : MonoBehaviour
             {
                 if (pathObjects[_player.currentPoint + 1].GetChild(1))
                 {
-                    pathObjects[_player.currentPoint + 1].GetChild(1).localScale = Vector3.one * 0.79f;
+                    pathObjects[_player.currentPoint + 1].GetChild(1).localScale = Vector3.one * orgScale;
                 }
 
                 pathObjects[_player.currentPoint + 2].GetChild(1).localScale += Vector3.one * Time.deltaTime * speed;

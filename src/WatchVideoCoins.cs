@@ -17,7 +17,7 @@ public class WatchVideoCoins : MonoBehaviour
     public bool is2xCoins;
     public void WatchVideoToGetCoins()
     {
-        AdManager.rewardType = 1;
+        AdManager.rewardType = (int)RewardType.spinWheel;
         AdManager.Instance.ShowRewarded();
     }
 

@@ -79,7 +79,7 @@ namespace BaseGame
             PlayerPrefs.SetInt(GameEnums.levelsCompleted, 1);
             
             // The start page is chosen before the scene reloads.
-            StartPageIndex = 0;
+            StartPageIndex = (int)Pages.GamePlayPage;
 
             SceneManager.LoadScene(SceneManager.GetActiveScene().name);
         }
@@ -111,7 +111,7 @@ namespace BaseGame
             // WaitForSeconds in showLvlSkipInfo counts scaled time, so the 2 second wait would
             // never end at a time scale of 0.
             Time.timeScale = 1.0f;
-            StartPageIndex = 0;
+            StartPageIndex = (int)Pages.GamePlayPage;
             StartCoroutine(showLvlSkipInfo());
             
         }
@@ -171,17 +171,17 @@ namespace BaseGame
                     GameManager.isBonusLevel = true;
                     GameManager.bonusLevelIndex = 0;
                     
-                    StartPageIndex = 0;
+                    StartPageIndex = (int)Pages.NextLevelPage;
                     base.OnlyRetry();
                 }
                 else if (GameManager.completesForUpgrade < 6)
                 {
-                    StartPageIndex = 0;
+                    StartPageIndex = (int)Pages.NextLevelPage;
                     SceneManager.LoadScene(SceneManager.GetActiveScene().name);
                 }
                 else
                 {
-                    StartPageIndex = 0;
+                    StartPageIndex = (int)Pages.NextLevelPage;
                     SceneManager.LoadScene(SceneManager.GetActiveScene().name);
                 }
             }
@@ -230,7 +230,7 @@ namespace BaseGame
             else
             {
                 AdManager.Instance.ShowInterstitial();
-                StartPageIndex = 0;
+                StartPageIndex = (int)Pages.GamePlayPage;
                 Time.timeScale = 1;
                 totalRetrys++;
                 SceneManager.LoadScene(SceneManager.GetActiveScene().name);

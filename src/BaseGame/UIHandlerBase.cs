@@ -249,13 +249,13 @@ namespace BaseGame
         public void PauseGame()
         {
             GameManager.isPause = true;
-            ShowPage(4);
+            ShowPage((int)Pages.PausePage);
         }
         public void ResumeGame()
         {
 
             GameManager.isPause = false;
-            ShowPage(0);
+            ShowPage((int)Pages.GamePlayPage);
         }
 
         /// <summary>
@@ -274,7 +274,7 @@ namespace BaseGame
                   if (totalContinues < 3)
                   {
                       GameObject.Find("RCCCanvas").GetComponent<Canvas>().enabled = false;
-                      ShowPage(3);
+                      ShowPage(preLf);
                       foreach (GameObject gob in TryAgainTypes)
                       {
                           gob.SetActive(false);
@@ -302,7 +302,7 @@ namespace BaseGame
                 {
 
                     GameObject.Find("RCCCanvas").GetComponent<Canvas>().enabled = false;
-                    ShowPage(3);
+                    ShowPage(preLf);
                     foreach (GameObject gob in TryAgainTypes)
                     {
                         gob.SetActive(false);
@@ -631,7 +631,7 @@ namespace BaseGame
             yield return new WaitForSeconds(val);
             Debug.Log("ShowRetryPage ");
            
-            ShowPage(1);
+            ShowPage(lfIndex);
             ShowFailScores();
             // GameObject.Find only finds active objects, so RCCCanvas must be active here or this
             // call throws.
@@ -648,8 +648,8 @@ namespace BaseGame
             Debug.Log("Continue Game ");
             totalContinues++;
             cancelTimer();
-            // Page 0 is shown through UiHandler.Instance rather than this instance.
-            UiHandler.Instance.ShowPage(0);
+            // The gameplay page is shown through UiHandler.Instance rather than this instance.
+            UiHandler.Instance.ShowPage((int)Pages.GamePlayPage);
         }
         public void Retry()
         {
@@ -671,12 +671,12 @@ namespace BaseGame
             SceneManager.LoadScene(SceneManager.GetActiveScene().name);
             // LoadScene finishes on the next frame, so this assignment still lands before the
             // reloaded scene's Start reads it.
-            StartPageIndex = 0;
+            StartPageIndex = (int)Pages.GamePlayPage;
         }
 
         public void GoMenu()
         {
-            StartPageIndex = 0;
+            StartPageIndex = (int)Pages.HomePage;
             Time.timeScale = 1;
             Destroy(GameObject.Find("LoadingPage"));
             SceneManager.LoadScene("Menu");
@@ -891,7 +891,7 @@ namespace BaseGame
             }
             else
             {
-                ShowPage(0);
+                ShowPage((int)Pages.GamePlayPage);
                 GameManager.gameActive = true;
             }
             // Each call adds another repeating check, starting after 2 seconds.
@@ -900,14 +900,14 @@ namespace BaseGame
         }
         int timesChecked = 0;
         /// <summary>
-        /// While the game is active this reshows page 0 every second and stops after three such
-        /// calls. timesChecked is never reset, so later runs stop after their first active tick.
+        /// While the game is active this reshows the gameplay page every second and stops after
+        /// three such calls. timesChecked is never reset, so later runs stop after their first active tick.
         /// </summary>
         void CheckIngameUiActive()
         {
             if (GameManager.gameActive)
             {
-                ShowPage(0);
+                ShowPage((int)Pages.GamePlayPage);
                 timesChecked++;
                 if (timesChecked >= 3)
                 {

@@ -283,7 +283,7 @@ namespace BaseGame
 
         public void BackFromUpgrade()
         {
-            UiHandler.Instance.ShowPage(4);
+            UiHandler.Instance.ShowPage((int)Pages.PausePage);
         }
         public void ShowStore()
         {
@@ -340,7 +340,7 @@ namespace BaseGame
 
         public void WatchToUnlockMe(Transform tr)
         {
-            AdManager.rewardType = 4;
+            AdManager.rewardType = (int)RewardType.upgrade;
             AdManager.Instance.ShowRewarded();
             // Stored for Unlock when it is called with fromReward set.
             resultIndex = tr.GetSiblingIndex();
@@ -348,7 +348,7 @@ namespace BaseGame
         }
         public void WatchToUnlockChar(Button btn)
         {
-            AdManager.rewardType = 4;
+            AdManager.rewardType = (int)RewardType.upgrade;
             AdManager.Instance.ShowRewarded();
             int _index = 0;
             // Picks the last active fish, or 0 if none is active.
