@@ -121,9 +121,7 @@ public class AdManager : MonoBehaviour
         }
         #region request interstitial
 
-        var adUnitId = _admobInterststial;
-
-        _admobInterstitialView = new InterstitialAd(adUnitId);
+        _admobInterstitialView = new InterstitialAd(_admobInterststial);
         _admobInterstitialView.LoadAd(RequestAdmobAd());
 
 
@@ -132,10 +130,7 @@ public class AdManager : MonoBehaviour
 
     private void RequestRewarded()
     {
-        var adUnitId = _admobRewarded;
-
-
-        _admobRewardedView = new RewardedAd(adUnitId);
+        _admobRewardedView = new RewardedAd(_admobRewarded);
         _admobRewardedView.OnUserEarnedReward += OnRewardedEarned;
         _admobRewardedView.LoadAd(RequestAdmobAd());
     }

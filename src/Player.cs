@@ -350,7 +350,7 @@ public class Player : MonoBehaviour
 					else if (rayCastHit.collider.name.Contains("Help2Obj"))
 					{
 						Debug.Log("double jump.. second tap help");
-                        HelpHandler.Instance.doubleJumpCollider = (rayCastHit.collider).gameObject;
+                        HelpHandler.Instance.doubleJumpCollider = rayCastHit.collider.gameObject;
 						// Sets one jump as used so the next tap counts as the second of a double
 						// jump.
 						jumps = 1;
@@ -367,12 +367,12 @@ public class Player : MonoBehaviour
 
     public bool IsPlayerJumping()
     {
-        return _animator.GetCurrentAnimatorStateInfo(0).IsName(("jumpUp"))
-            || _animator.GetCurrentAnimatorStateInfo(0).IsName(("DoubleJump"));
+        return _animator.GetCurrentAnimatorStateInfo(0).IsName("jumpUp")
+            || _animator.GetCurrentAnimatorStateInfo(0).IsName("DoubleJump");
     }
 
     public bool IsPlayerRunning()
     {
-        return _animator.GetCurrentAnimatorStateInfo(0).IsName(("idle"));
+        return _animator.GetCurrentAnimatorStateInfo(0).IsName("idle");
     }
 }

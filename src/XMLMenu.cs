@@ -50,8 +50,7 @@ public class XMLMenu : MonoBehaviour
         doc.XmlResolver = null;
         doc.Load(new StringReader(text));
 
-        var path = "//apps/app";
-        var nodes = doc.SelectNodes(path);
+        var nodes = doc.SelectNodes("//apps/app");
 
         foreach (XmlNode node in nodes)
         {

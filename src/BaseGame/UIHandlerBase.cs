@@ -418,7 +418,7 @@ namespace BaseGame
         {
             float dotsFilled = GameManager.completesForChest % GameManager.bossLevel;
 
-            Debug.LogError("DotsFilled" + dotsFilled + " barFilled " + (dotsFilled) / GameManager.bossLevel);
+            Debug.LogError("DotsFilled" + dotsFilled + " barFilled " + dotsFilled / GameManager.bossLevel);
             bossEffectImg.gameObject.SetActive(false);
             yield return new WaitForSeconds(1);
 
@@ -465,7 +465,7 @@ namespace BaseGame
                 yield return new WaitForEndOfFrame();
             }
 
-            bossProgressBar.fillAmount = (dotsFilled) / GameManager.bossLevel;
+            bossProgressBar.fillAmount = dotsFilled / GameManager.bossLevel;
             Debug.LogError("    " + LevelSelectionHandler.currentLevel % GameManager.bossLevel);
             bossEffectImg.gameObject.SetActive(false);
             // A remainder of zero means the set is complete. The bar target is then 0, and all

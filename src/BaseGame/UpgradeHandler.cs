@@ -220,7 +220,7 @@ namespace BaseGame
         public static void UnlockAll()
         {
             unlocked = PlayerPrefsX.GetBoolArray(GameEnums.charactersBought, false, totalUpgrades);
-            for (int i = 0; i < (unlocked.Length); i++)
+            for (int i = 0; i < unlocked.Length; i++)
             {
                 unlocked[i] = true;
                 PlayerPrefsX.SetBoolArray(GameEnums.charactersBought, unlocked);
@@ -238,7 +238,7 @@ namespace BaseGame
         public bool IsAllUnlocked()
         {
             bool temp = true;
-            for (int i = 0; i < (unlocked.Length); i++)
+            for (int i = 0; i < unlocked.Length; i++)
             {
                 if (!unlocked[i])
                 {
@@ -251,7 +251,7 @@ namespace BaseGame
         {
             unlocked = PlayerPrefsX.GetBoolArray(GameEnums.charactersBought, false, totalUpgrades);
             bool temp = true;
-            for (int i = 0; i < (unlocked.Length); i++)
+            for (int i = 0; i < unlocked.Length; i++)
             {
                 if (!unlocked[i])
                 {
@@ -266,7 +266,7 @@ namespace BaseGame
         public int totalUnlocked()
         {
             int k = 0;
-            for (int i = 0; i < (unlocked.Length); i++)
+            for (int i = 0; i < unlocked.Length; i++)
             {
                 if (unlocked[i])
                 {
@@ -322,7 +322,7 @@ namespace BaseGame
         {
             for (int i = 0; i < 10; i++)
             {
-                GameObject currentCoin = Instantiate(original: coinRef, coinRef.transform.parent);
+                GameObject currentCoin = Instantiate(coinRef, coinRef.transform.parent);
                 currentCoin.SetActive(true);
                 // Random offset up to 5 units. The z offset is 0 so the copies stay in the
                 // reference coin's plane.
