@@ -95,9 +95,9 @@ public class HelpHandler : MonoBehaviour
         {
             return;
         }
-        foreach (GameObject ff in helps)
+        foreach (GameObject help in helps)
         {
-            ff.SetActive(false);
+            help.SetActive(false);
         }
         if (LevelSelectionHandler.currentLevel == 1)
         {

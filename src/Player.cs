@@ -371,7 +371,7 @@ public class Player : MonoBehaviour
             || _animator.GetCurrentAnimatorStateInfo(0).IsName("DoubleJump");
     }
 
-    public bool IsPlayerRunning()
+    public bool IsPlayerIdle()
     {
         return _animator.GetCurrentAnimatorStateInfo(0).IsName("idle");
     }

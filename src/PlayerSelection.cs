@@ -13,9 +13,9 @@ public class PlayerSelection : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        foreach (GameObject p1 in players)
+        foreach (GameObject player in players)
         {
-            p1.SetActive(false);
+            player.SetActive(false);
         }
 
         players[FishesHandler.selectedFish].SetActive(true);

@@ -237,43 +237,43 @@ namespace BaseGame
         /// </summary>
         public bool IsAllUnlocked()
         {
-            bool temp = true;
+            bool allUnlocked = true;
             for (int i = 0; i < unlocked.Length; i++)
             {
                 if (!unlocked[i])
                 {
-                    temp = false;
+                    allUnlocked = false;
                 }
             }
-            return temp;
+            return allUnlocked;
         }
         public static bool IsAllUpgradesUnlocked()
         {
             unlocked = PlayerPrefsX.GetBoolArray(GameEnums.charactersBought, false, totalUpgrades);
-            bool temp = true;
+            bool allUnlocked = true;
             for (int i = 0; i < unlocked.Length; i++)
             {
                 if (!unlocked[i])
                 {
-                    temp = false;
+                    allUnlocked = false;
                 }
             }
-            return temp;
+            return allUnlocked;
         }
         /// <summary>
         /// Returns the highest unlocked index, not a count. For example, flags {T,F,T,F} give 2.
         /// </summary>
         public int totalUnlocked()
         {
-            int k = 0;
+            int lastUnlocked = 0;
             for (int i = 0; i < unlocked.Length; i++)
             {
                 if (unlocked[i])
                 {
-                    k = i;
+                    lastUnlocked = i;
                 }
             }
-            return k;
+            return lastUnlocked;
 
         }
         void Update()
