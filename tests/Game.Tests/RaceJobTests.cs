@@ -1,4 +1,5 @@
-// Job tests for jobs 1 to 8 of ../shared/JOBS.md: each drives the host's scenes from the job's start to its result.
+// Job tests for jobs 1 to 8 of ../shared/JOBS.md, from launch to the race's end: each drives the host's scenes from the
+// job's start to its result.
 using System;
 using System.Linq;
 using BaseGame;
@@ -8,7 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class JobTests1 : GameTest
+public class RaceJobTests : GameTest
 {
     static Player P => GameManager.Instance._player;
     static Player[] Ais => GameManager.Instance.aiPlayers;

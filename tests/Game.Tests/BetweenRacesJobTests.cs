@@ -1,4 +1,5 @@
-// One test for each of jobs 9 to 16 of ../shared/JOBS.md, from its start to its result.
+// One test for each of jobs 9 to 16 of ../shared/JOBS.md (levels, shop, characters, chests, coins, settings, purchases
+// and the props), from its start to its result.
 using System;
 using System.IO;
 using System.Linq;
@@ -7,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class JobTests2 : GameTest
+public class BetweenRacesJobTests : GameTest
 {
     static Transform Under(string parent, string path) => Named(parent).transform.Find(path);
     static string Label(int upgrade) => Under("Upgrade" + upgrade, "priceBtn").GetComponentInChildren<Text>().text;
