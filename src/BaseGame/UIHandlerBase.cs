@@ -901,7 +901,8 @@ namespace BaseGame
         int timesChecked = 0;
         /// <summary>
         /// While the game is active this reshows the gameplay page every second and stops after
-        /// three such calls. timesChecked is never reset, so later runs stop after their first active tick.
+        /// three such calls. timesChecked is never reset, so later runs stop after their first
+        /// active tick.
         /// </summary>
         void CheckIngameUiActive()
         {
